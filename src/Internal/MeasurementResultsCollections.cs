@@ -105,6 +105,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         /// This field is static readonly and is initialised before the static methods above can
         /// run, so their references to it are never null.
         /// </summary>
-        private static readonly string MeasurementEnabledTag = AttributeTag.BtAcpMeasurementEnabled.ToString();
+        private static readonly string MeasurementEnabledTag = AttributeTag.MeasurementEnabled.ToString();
     }
 }

@@ -88,11 +88,11 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         /// <summary>
         /// Measurement Trace Enabled
         /// </summary>
-        private static readonly string MeasurementTraceEnabledTag = AttributeTag.BtAcpMeasurementTraceEnabled.ToString();
+        private static readonly string MeasurementTraceEnabledTag = AttributeTag.AllTracesEnabled.ToString();
         /// <summary>
         /// Measurement Enabled
         /// </summary>
-        private static readonly string MeasurementEnabledTag = AttributeTag.BtAcpMeasurementEnabled.ToString();
+        private static readonly string MeasurementEnabledTag = AttributeTag.MeasurementEnabled.ToString();
         /// <summary>
         /// Trace Label
         /// </summary>

@@ -12,20 +12,19 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
     internal class SettingsPanel : IMeasurementSettingsPanelMultipleMeasurements
     {
         /// <summary>
-        /// Each inner array is one row in the tier-one panel, so the lower and upper offset channel
-        /// modes are shown on separate rows.
+        /// Each inner array is one row in the tier-one panel; the one offset channel mode is
+        /// shown on a row of its own.
         /// </summary>
         private static readonly AttributeTag[][] Tier1Tags = new AttributeTag[][] {
-                                                                             new AttributeTag[] { AttributeTag.BtAcpLowerOffsetChannelMode },
-                                                                             new AttributeTag[] { AttributeTag.BtAcpUpperOffsetChannelMode }};
+                                                                             new AttributeTag[] { AttributeTag.OffsetChannelMode }};
 
         /// <summary>
         /// Tag order here sets the order of the controls shown in the Offset Settings group.
         /// </summary>
         private static readonly AttributeTag[] Tier2Tags = new AttributeTag[] { 
         AttributeTag.BtAcpIntegrationBandwidth,
-        AttributeTag.BtAcpInBandOffsetChannelMode,
-        AttributeTag.BtAcpNumberOfOffsets,
+        AttributeTag.OffsetChannelMode,
+        AttributeTag.NumberOfOffsets,
         AttributeTag.BtAcpOffsetStartFrequency,
         AttributeTag.BtAcpOffsetFrequencySpacing,
         AttributeTag.BtAcpOffsetIntegrationBandwidth,
@@ -42,8 +41,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         private static readonly AttributeTag[] Tier2AveragingTags = new AttributeTag[]
             {
               AttributeTag.BtAcpSweepMode,
-              AttributeTag.BtAcpAveragingEnabled,
-              AttributeTag.BtAcpAveragingCount,
+              AttributeTag.AveragingEnabled,
+              AttributeTag.AveragingCount,
               AttributeTag.BtAcpAveragingType
             };
 
