@@ -143,7 +143,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
                  new DefaultStateChecker(),
                  10,
                  new DefaultMetricUnitsChecker(Units.None),
-                 new DefaultIntegerRangeChecker(1, 2147483647),
+                 new DefaultIntegerRangeChecker(1, int.MaxValue),
                  true));
 
             // All traces are enabled by default.

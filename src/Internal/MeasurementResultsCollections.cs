@@ -26,7 +26,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // can be chosen even though Number of Offsets accepts values up to 100 and defaults to
             // 5.
             collection.Add(RepeatedAttributesCollectionFactory.CreateRepeatedAttributesCollection(
-                AttributeFactory.CreateIntegerCoercibleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554819, new Dictionary<string, int>() { { "BTSignal", 0 } }, true, true, "Number of Offsets", AttributeTag.BtAcpNumberOfOffsets.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), 5L, new DefaultMetricUnitsChecker(Units.Unitless), new Range(0, 100), true),
+                AttributeFactory.CreateIntegerCoercibleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb05003, new Dictionary<string, int>() { { "BTSignal", 0 } }, true, true, "Number of Offsets", AttributeTag.BtAcpNumberOfOffsets.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), 5L, new DefaultMetricUnitsChecker(Units.Unitless), new Range(0, 100), true),
                 AttributeFactory.CreateEnumAttribute<long>(AttributeAccess.ReadOnly, UpdateBehavior.CoerceManually, 0, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 } }, false, true, "Offset Index",
                 AttributeTag.BtAcpOffsetIndex.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), new Dictionary<long, string>()
                 { 
@@ -65,36 +65,36 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // Offset Frequency is addressed through a "BToffset" selector, whereas the power and
             // margin results below use "BTResult" together with "BToffsetResult", so the two kinds
             // of attribute cannot share one selector dictionary.
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554820, new Dictionary<string, int> { { "BTSignal", 0 }, { "BToffset", index } }, true, true, "Offset Frequency", AttributeTag.BtAcpOffsetFrequency.ToString()
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb05004, new Dictionary<string, int> { { "BTSignal", 0 }, { "BToffset", index } }, true, true, "Offset Frequency", AttributeTag.BtAcpOffsetFrequency.ToString()
                 , OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), double.NaN, new DefaultMetricUnitsChecker(Units.Frequency), new DefaultDoubleRangeChecker(0, 1e8), 3, DoubleFormattingMode.CompactDecimalString, true));
 
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554828, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Absolute Power", 
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb0500c, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Absolute Power", 
                 AttributeTag.BtAcpLowerOffsetAbsolutePower.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), double.NaN,
                 new DefaultMetricUnitsChecker(Units.Power), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
 
             // Relative power and margin carry TimeDomainPower units, unlike the absolute power
             // values, which use Power units.
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554829, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Relative Power",
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb0500d, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Relative Power",
                 AttributeTag.BtAcpLowerOffsetRelativePower.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), double.NaN,
                 new DefaultMetricUnitsChecker(Units.TimeDomainPower), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
 
             // Margins are shown only when the measurement is enabled and the in-band offset
             // channel mode checker also allows it; both conditions are combined in one visibility
             // checker.
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554830, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Margin", 
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb0500e, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Lower Offset Margin", 
                 AttributeTag.BtAcpLowerOffsetMargin.ToString(), OffsetFolder,
                 new VisibilityStateChecker(new IStateChecker[] { new MeasurementResultStateChecker(MeasurementEnabledTag), new ACPInBandOffsetChannelModeVisibilityStateChecker() }), double.NaN,
                 new DefaultMetricUnitsChecker(Units.TimeDomainPower), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
 
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554831, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Absolute Power",
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb0500f, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Absolute Power",
                 AttributeTag.BtAcpUpperOffsetAbsolutePower.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), double.NaN,
                 new DefaultMetricUnitsChecker(Units.Power), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
 
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554832, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Relative Power",
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb05010, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Relative Power",
                 AttributeTag.BtAcpUpperOffsetRelativePower.ToString(), OffsetFolder, new MeasurementResultStateChecker(MeasurementEnabledTag), double.NaN,
                 new DefaultMetricUnitsChecker(Units.TimeDomainPower), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
 
-            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 11554833, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Margin", 
+            attributes.Add(AttributeFactory.CreateDoubleAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone, 0xb05011, new Dictionary<string, int> { { "BTSignal", 0 }, { "BTResult", 0 }, { "BToffsetResult", index } }, true, true, "Upper Offset Margin", 
                 AttributeTag.BtAcpUpperOffsetMargin.ToString(), OffsetFolder,
                 new VisibilityStateChecker(new IStateChecker[] { new MeasurementResultStateChecker(MeasurementEnabledTag), new ACPInBandOffsetChannelModeVisibilityStateChecker() }), double.NaN,
                 new DefaultMetricUnitsChecker(Units.TimeDomainPower), new DefaultDoubleRangeChecker(double.NegativeInfinity, double.PositiveInfinity), new LogUnitsFormatter(), true));
