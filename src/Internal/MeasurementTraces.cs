@@ -20,7 +20,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // Returns a single ACP trace that combines the spectrum and absolute power data,
             // positioned on the frequency axis by the mode's start frequency and frequency
             // resolution attributes.
-            List<ITrace> list = new List<ITrace>()
+            return new List<ITrace>()
             {
                 TraceFactory.CreateAcpTrace(CreateSpectrumAttribute(),
                     CreateAbsolutePowerAttribute(),
@@ -31,8 +31,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
                     modeMarkerCollection, -1L,
                     TraceLabel, ConfigurationLexicon.ACPTrace),
             };
-
-            return list;
         }
 
         /// <summary>
@@ -46,12 +44,11 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // The trace becomes available only when both the measurement enabled attribute and the
             // measurement trace enabled attribute are set, and the same two tags drive the state
             // checkers below.
-            List<IDriverAttribute> attributes = new List<IDriverAttribute>()
+            return new List<IDriverAttribute>()
             {
                 AttributeUtility.GetAttributeFromTag(modeAttributes, MeasurementEnabledTag),
                 AttributeUtility.GetAttributeFromTag(modeAttributes, MeasurementTraceEnabledTag)
             };
-            return attributes;
         }
 
         /// <summary>
@@ -65,7 +62,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             return AttributeFactory.CreateFloatSpectrumAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone,
                 0, SelectorString, true, "ACP Trace", 
                 AttributeTag.BtAcpTrace.ToString(), string.Empty, new MeasurementTraceStateChecker(MeasurementEnabledTag, MeasurementTraceEnabledTag),
-                new AttributeFactory.FetchSpectrumDelegate(StaticModeOperations.FetchAcpSpectrum),
+                StaticModeOperations.FetchAcpSpectrum,
                 new DefaultMetricUnitsChecker(Units.Power));
         }
 
@@ -82,7 +79,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
                 0, SelectorString, true, "ACP Absolute Power Trace", AttributeTag.BtAcpAbsolutePowerTrace.ToString(),
                 string.Empty, new MeasurementTraceStateChecker(MeasurementEnabledTag, MeasurementTraceEnabledTag),
                 new SingleElementSelectorStringsBuilder(SelectorString),
-                new AttributeFactory.FetchSpectrumArrayDelegate(StaticModeOperations.FetchAbsolutePowerTrace),
+                StaticModeOperations.FetchAbsolutePowerTrace,
                 new DefaultMetricUnitsChecker(Units.Power));
         }
         /// <summary>

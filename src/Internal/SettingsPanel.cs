@@ -91,11 +91,10 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
                 return attributeInstanceList;
             };
             // Returns a single tier-two entry, labelled ACP and tied to this measurement's name.
-            IEnumerable<IInstrumentPanelsTierTwoListItem> tierTwoListItems = new IInstrumentPanelsTierTwoListItem[]
+            return new IInstrumentPanelsTierTwoListItem[]
                                 {InstrumentPanelsTierTwoListItemFactory.CreateInstrumentPanelsTierTwoListItem(RFSigAnStrings.ACP,
                                      Measurement.MeasurementName,
                                     userPortionViewModelCreator)};
-            return tierTwoListItems;
         }
     }
 }
