@@ -18,7 +18,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp
         public string MeasurementName => Measurement.MeasurementName;
 
         /// <summary>
-        /// Get a integer value.
+        /// Gets the attribute id of the measurement enabled attribute.
         /// </summary>
         public int MeasurementEnabledAttributeIdentifier => Measurement.MeasurementEnabledAttributeIdentifier;
 

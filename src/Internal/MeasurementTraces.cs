@@ -60,7 +60,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // The spectrum is fetched by StaticModeOperations.FetchAcpSpectrum, using the shared
             // result selector with BTSignal 0 and BTResult 0.
             return AttributeFactory.CreateFloatSpectrumAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone,
-                0, SelectorString, true, "ACP Trace", 
+                0, ResultSelectors, true, "ACP Trace", 
                 AttributeTag.BtAcpTrace.ToString(), string.Empty, new MeasurementTraceStateChecker(MeasurementEnabledTag, MeasurementTraceEnabledTag),
                 StaticModeOperations.FetchAcpSpectrum,
                 new DefaultMetricUnitsChecker(Units.Power));
@@ -76,9 +76,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             // FetchAbsolutePowerTrace using a single-element selector builder that wraps the same
             // selector.
             return AttributeFactory.CreateFloatSpectrumArrayAttribute(AttributeAccess.ReadOnly, UpdateBehavior.CoerceNone,
-                0, SelectorString, true, "ACP Absolute Power Trace", AttributeTag.BtAcpAbsolutePowerTrace.ToString(),
+                0, ResultSelectors, true, "ACP Absolute Power Trace", AttributeTag.BtAcpAbsolutePowerTrace.ToString(),
                 string.Empty, new MeasurementTraceStateChecker(MeasurementEnabledTag, MeasurementTraceEnabledTag),
-                new SingleElementSelectorStringsBuilder(SelectorString),
+                new SingleElementSelectorStringsBuilder(ResultSelectors),
                 StaticModeOperations.FetchAbsolutePowerTrace,
                 new DefaultMetricUnitsChecker(Units.Power));
         }
@@ -95,9 +95,9 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         /// </summary>
         private static readonly string TraceLabel = RFSigAnStrings.TraceLabel;
         /// <summary>
-        /// Selector string of result traces
+        /// Selectors of the result traces
         /// </summary>
-        private static readonly Dictionary<string, int> SelectorString = new Dictionary<string, int>() { { "BTSignal", 0 }, { "BTResult", 0 } };
+        private static readonly Dictionary<string, int> ResultSelectors = new Dictionary<string, int>() { { "BTSignal", 0 }, { "BTResult", 0 } };
     }
 
 }

@@ -21,7 +21,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         /// <summary>
         /// Tag order here sets the order of the controls shown in the Offset Settings group.
         /// </summary>
-        private static readonly AttributeTag[] Tier2Tags = new AttributeTag[] { 
+        private static readonly AttributeTag[] Tier2OffsetTags = new AttributeTag[] { 
         AttributeTag.BtAcpIntegrationBandwidth,
         AttributeTag.OffsetChannelMode,
         AttributeTag.NumberOfOffsets,
@@ -54,7 +54,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
             };
 
         private const string AveragingGroup = "Averaging";
-        private const string OffsetBlock = "Offset Settings";
+        private const string OffsetGroup = "Offset Settings";
         private const string AdvancedGroup = "Advanced";
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.Acp.Internal
         /// </summary>
         private static readonly Dictionary<string, IList<string>> Tier2GroupAttributesDictionary = new Dictionary<string, IList<string>>
         {
-            {OffsetBlock, Tier2Tags.Select(x => x.ToString()).ToList()
+            {OffsetGroup, Tier2OffsetTags.Select(x => x.ToString()).ToList()
              },
             {AveragingGroup, Tier2AveragingTags.Select(x => x.ToString()).ToList()
             },
